@@ -59,7 +59,7 @@ public class CritterSpawner : MonoBehaviour
             {
                 // Awards a fixed 100 rather than the Score field; the mission is then reset, which
                 // deactivates this spawner.
-                if (chop != null) { chop.AwardScore(100, 2, this.gameObject); }
+                if (chop != null) { chop.AwardScore(100, MissionZone.MissionType.Herding, this.gameObject); }
                 transform.parent.gameObject.GetComponent<MissionZone>().ResetMission();
             }
         }

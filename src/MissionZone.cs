@@ -9,6 +9,8 @@ using AnimationOrTween;
 /// </summary>
 public class MissionZone : MonoBehaviour 
 {
+    public enum MissionType { Transport, Tour, Herding, Chase }
+
     bool isActive;
     bool selected;
     bool oneTime;
@@ -23,7 +25,7 @@ public class MissionZone : MonoBehaviour
     public string missionTitle;
     public string missionInstructions;
     public int MissionAmount;
-    public int missionType;
+    public MissionType missionType;
 
     public int Tier = 1;
 
