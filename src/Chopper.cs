@@ -569,9 +569,8 @@ public class Chopper : MonoBehaviour {
                 ChaseTier++;
             }
         }
-        // Chase completions are also credited here regardless of time, so with time remaining a
-        // chase adds its amount and tier twice.
-        if (mt == MissionZone.MissionType.Chase)
+        // A chase is credited here when no time remains, so it is always credited once.
+        else if (mt == MissionZone.MissionType.Chase)
 		{
             Debug.Log("DERP", g);
             currentScore += amt;

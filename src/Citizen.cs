@@ -221,5 +221,9 @@ public class Citizen : MonoBehaviour {
 
     void DisableCheckPoints(Chopper c)
     {
+        if (Tourist && csp != null && csp.mz != null)
+        {
+            csp.mz.ClearCheckPoints();
+        }
     }
 }

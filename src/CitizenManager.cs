@@ -29,6 +29,10 @@ public class CitizenManager : MonoBehaviour {
         InitMissionTargets();
 	}
 
+    void Start () {
+        StartCoroutine(ManageSpawning());
+    }
+
     void Update () {
 	}
 

@@ -57,9 +57,8 @@ public class CritterSpawner : MonoBehaviour
             }
             else if (CheckCritters())
             {
-                // Awards a fixed 100 rather than the Score field; the mission is then reset, which
-                // deactivates this spawner.
-                if (chop != null) { chop.AwardScore(100, MissionZone.MissionType.Herding, this.gameObject); }
+                // Awards Score; the mission is then reset, which deactivates this spawner.
+                if (chop != null) { chop.AwardScore(Score, MissionZone.MissionType.Herding, this.gameObject); }
                 transform.parent.gameObject.GetComponent<MissionZone>().ResetMission();
             }
         }

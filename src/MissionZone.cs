@@ -253,9 +253,7 @@ public class MissionZone : MonoBehaviour
     public void MissionComplete()
     {
         ch.AwardScore(MissionAmount, missionType, this.gameObject);
-        MissionZone[] mz = FindObjectsOfType(typeof(MissionZone)) as MissionZone[];
-        // Resets whichever zone FindObjectsOfType returns first, not necessarily this one.
-        mz[0].ResetMission();
+        ResetMission();
         ch.DumpPassengers();
         
     }
@@ -263,8 +261,7 @@ public class MissionZone : MonoBehaviour
     public void CheckPointsComplete()
     {
         ch.AwardScore(MissionAmount, missionType, this.gameObject);
-        MissionZone[] mz = FindObjectsOfType(typeof(MissionZone)) as MissionZone[];
-        mz[0].ResetMission();
+        ResetMission();
         ch.DumpPassengers();
         ClearCheckPoints();
     }

@@ -203,6 +203,10 @@ public class UIManager : MonoBehaviour
 
     public void OnClickedMainMenu()
     {
+        SetPaused(false);
+        inMenu = true;
+        LockCursor(false);
+        OnClickedRestart();
     }
 
     public void OnClickStartGame()
