@@ -5,9 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The engine's state is static, so tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
+// The engine's state is static: the tests are one class, so xunit runs them one at a time.
 public class GameTests
 {
     readonly Chopper chopper;
