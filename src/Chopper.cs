@@ -466,6 +466,7 @@ public class Chopper : MonoBehaviour {
 		unloading = false;
 	}
     public void DumpPassengers(){
+        StopCoroutine("UnloadCitizens");
         unloading = true;
         for (int i = loadedCitizens.Count - 1; i >= 0; i--)
         {

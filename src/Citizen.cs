@@ -110,9 +110,8 @@ public class Citizen : MonoBehaviour {
 		// Waits one frame so the boarding loop starts after the trigger event that called it.
 		yield return null;
         while(true) { // will be shut off externally
-			// While the chopper is unloading the agent stops for one frame; the loop then resumes
-			// and still may re-path this same iteration.
-			if(c.Unloading()) { // wait to board until chopper is unloaded
+			// While the chopper is unloading the agent stands still.
+			while(c.Unloading()) { // wait to board until chopper is unloaded
 				navAgent.Stop();
 				yield return null;
 			}

@@ -18,7 +18,7 @@ public class CitizenSpawnPoint : MonoBehaviour {
     void Update() {
        
         // Spawners not under a MissionZone are always active.
-        if(transform.parent.gameObject.GetComponent<MissionZone>() == null)
+        if(transform.parent == null || transform.parent.gameObject.GetComponent<MissionZone>() == null)
         {
             activate = true;    
         }
@@ -33,7 +33,7 @@ public class CitizenSpawnPoint : MonoBehaviour {
                     GameObject g = (GameObject)Instantiate(CitizenPFB, transform.position, Quaternion.identity);
                     c[i] = g.GetComponent<Citizen>();
 					c[i].csp = this;
-					if(transform.parent.gameObject.GetComponent<MissionZone>() != null)
+					if(transform.parent != null && transform.parent.gameObject.GetComponent<MissionZone>() != null)
 					{
 						c[i].missionCit = true;
 					}
@@ -46,7 +46,7 @@ public class CitizenSpawnPoint : MonoBehaviour {
                 // until it deactivates the spawner.
                 complete = CheckUnloaded();
             }
-            else if(transform.parent.gameObject.GetComponent<MissionZone>() != null)
+            else if(transform.parent != null && transform.parent.gameObject.GetComponent<MissionZone>() != null)
             {
                 transform.parent.gameObject.GetComponent<MissionZone>().ResetMission();
             }

@@ -30,6 +30,7 @@ public class Critter : MonoBehaviour
     {
         if (!locked)
         {
+            bool wasScared = scared;
             scared = CheckChopperDistance();
 
             if (scared)
@@ -42,11 +43,11 @@ public class Critter : MonoBehaviour
                 navAgent.SetDestination(ScaredRunTarget());
                 navAgent.Resume();
             }
-            else
+            else if (wasScared)
             {
                 navAgent.Stop();
-                // This restarts the wander coroutine every frame the critter is calm, so a new
-                // random target is picked each frame rather than every 1 to 4 seconds.
+                // Wandering restarts once the critter calms down; it then picks a new random
+                // target every 1 to 4 seconds.
                 Wander();
             }
         }

@@ -46,8 +46,8 @@ public class MissionTarget : MonoBehaviour
 
         text.gameObject.transform.localScale = new Vector3(scale, scale, scale);
 
-        // Overwrites the count-scaled text from RecalculateValue every frame with the base value.
-        text.text = "$" + baseValue;
+        // Recalculated every frame, so a base value set after Activate is shown too.
+        RecalculateValue();
 
         
 	}

@@ -87,13 +87,14 @@ public class MissionZone : MonoBehaviour
                         oneTime = true;
                     }
                     
-                    // The abort time never decays when Space is released, so short taps add up to
-                    // 3 seconds.
+                    // Releasing Space starts the abort time over, so only a 3 second hold aborts.
                     if (Input.GetKey(KeyCode.Space))
                     {
                         abortTimer += Time.deltaTime;
                         ui.SetMessage("ABORTING MISSION!!!", string.Empty, .25f);
                     }
+                    else
+                        abortTimer = 0;
 
                     if (abortTimer > 3)
                     {
@@ -195,7 +196,8 @@ public class MissionZone : MonoBehaviour
         selected = false;
         isActive = false;
 
-        Spawner.SendMessage("DeactivateSpawner", SendMessageOptions.DontRequireReceiver);
+        if (Spawner != null)
+            Spawner.SendMessage("DeactivateSpawner", SendMessageOptions.DontRequireReceiver);
         if (ch != null)
         {
             // -200 is the value UIManager.SetTimer treats as hide the timer.

@@ -70,9 +70,10 @@ public class UIManager : MonoBehaviour
 
 	void Update () 
     {
-        if (!Chopper.gameOver && Input.GetKeyUp(KeyCode.Escape))
+        if (!Chopper.gameOver && !mainMenuScreen.activeSelf && Input.GetKeyUp(KeyCode.Escape))
         {
-            // Escape is ignored after game over, so the game cannot be unpaused or paused then.
+            // Escape is ignored on the main menu and after game over, so the game cannot be
+            // unpaused or paused then.
             if (Paused())
                 SetPaused(false);
             else

@@ -15,6 +15,7 @@ public class GameTests
     {
         Time.timeScale = 1;
         Chopper.g_mouseSensitivity = 1;
+        UIManager.LockCursor(false); // as a fresh start has it
         Host.Start();
         chopper = Object.FindObjectOfType<Chopper>();
         ui = Object.FindObjectOfType<UIManager>();
@@ -75,6 +76,8 @@ public class GameTests
     [Fact]
     public void J2_EscapePausesAndResumes()
     {
+        Play("1 Escape", "1", "1 Escape", "1"); // on the main menu
+        Assert.True(Cursor.visible && Time.timeScale == 1);
         Play("click Start", "1 Escape", "1");
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(0, AudioListener.volume);
@@ -132,6 +135,7 @@ public class GameTests
     [Fact]
     public void J6_ZoneShowsItsTitleStartsOnSpaceAndAbortsAfterThreeSeconds()
     {
+        Named<MissionZone>("Transport 1").Spawner = null; // a zone may have no spawner
         var zone = StartMission("Transport 1", new Vector3(0, 0, 26));
         Assert.Equal("Transport 1", ui.majorMsg.text);
         Assert.False(zone.Marker.activeSelf);
@@ -185,6 +189,11 @@ public class GameTests
     {
         var zone = StartMission("Herding 1", new Vector3(0, 0, -52));
         Vector3 pen = zone.Spawner.transform.position + new Vector3(0, 0, 14);
+        Place(new Vector3(0, 0, -100)); // out of scare range, calm critters walk to their targets
+        Play("1");
+        var calm = Object.FindObjectsOfType<Critter>().ToDictionary(c => c, c => c.transform.position);
+        Play("30");
+        Assert.All(calm, c => Assert.True(Vector3.Distance(c.Key.transform.position, c.Value) > 1.5f));
         for (int i = 0; i < 300 && chopper.HerdTier == 1; i++)
         {
             var critter = Object.FindObjectsOfType<Critter>().FirstOrDefault(c => !c.GetLocked());
@@ -198,6 +207,7 @@ public class GameTests
         }
         Assert.Equal("$120", ui.scoreLabel.text);
         Assert.Equal(2, chopper.HerdTier);
+        Play("1"); // the reset spawner clears the herd on its next frame
         Assert.Empty(Object.FindObjectsOfType<Critter>());
     }
 
@@ -252,7 +262,11 @@ public class GameTests
     public void J12_TownZoneFillsWithCitizensAndIsToppedUp()
     {
         var town = Object.FindObjectOfType<ZoneManager>();
+        var rootPoint = new GameObject("Root SpawnPoint").AddComponent<CitizenSpawnPoint>();
+        rootPoint.CitizenPFB = Object.FindObjectOfType<CitizenManager>().citizenPrefab[0].gameObject;
+        rootPoint.citizenCount = 2;
         Play("60");
+        Assert.Equal(2, Object.FindObjectsOfType<Citizen>().Count(c => c.csp == rootPoint));
         Assert.Equal(6, town.allCitizens.Count);
         foreach (var c in town.allCitizens.Take(2).ToArray()) c.transform.position = new Vector3(200, 0, 200);
         Play("2");
@@ -286,12 +300,14 @@ public class GameTests
     public void AFullChopperTakesNoMorePassengers()
     {
         chopper.transportTier = 2;
-        chopper.maxPassengers = 2;
+        chopper.maxPassengers = 3;
         StartMission("Transport 2", new Vector3(-40, 0, 26));
         Play("400");
-        Assert.Equal(2, chopper.loadedCitizens.Count);
-        Assert.Equal(new[] { "Citizen", "Citizen", "empty", "empty" },
+        Assert.Equal(3, chopper.loadedCitizens.Count);
+        Assert.Equal(new[] { "Citizen", "Citizen", "Citizen", "empty" },
             Enumerable.Range(0, 4).Select(i => ui.passengerGrid.GetChild(i).GetComponent<MeshRenderer>().sharedMaterial.name));
+        foreach (var target in Object.FindObjectsOfType<MissionTarget>()) // each shows what its passengers pay
+            Assert.Equal("$" + 60 * chopper.loadedCitizens.Count(c => c.currentMission == target), target.text.text);
     }
 
     [Fact]
