@@ -1,4 +1,4 @@
-// One test a job (J1-J13 of GAME.md), played in the example's scene with its typed input, then the rules they rest on.
+// One test for each thing a player does, played in the example's scene with its typed input, then the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -48,7 +48,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J1_MenuButtons()
+    public void MenuButtons()
     {
         Play("click Fullscreen");
         Assert.True(Screen.fullScreen);
@@ -74,7 +74,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_EscapePausesAndResumes()
+    public void EscapePausesAndResumes()
     {
         Play("1 Escape", "1", "1 Escape", "1"); // on the main menu
         Assert.True(Cursor.visible && Time.timeScale == 1);
@@ -91,7 +91,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_HoldingTheMouseLiftsUnderTheCeilingAndReleasingLands()
+    public void HoldingTheMouseLiftsUnderTheCeilingAndReleasingLands()
     {
         Play("click Start", "70 Mouse0");
         Assert.Equal(0, chopper.transform.position.y); // the rotor is still under 30%
@@ -105,7 +105,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_LandingAwayFromTheTargetKeepsThePassengerAndTheClockStartsAtTakeOff()
+    public void LandingAwayFromTheTargetKeepsThePassengerAndTheClockStartsAtTakeOff()
     {
         StartMission("Transport 1", new Vector3(0, 0, 26));
         Play("200");
@@ -118,7 +118,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_LookTurnsThePivotTheChopperFollowsAndBracketsSetSensitivity()
+    public void LookTurnsThePivotTheChopperFollowsAndBracketsSetSensitivity()
     {
         var pivot = Object.FindObjectOfType<PlayerCamera>().pivot;
         Play("click Start", "30 LookHorizontal=1");
@@ -133,7 +133,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_ZoneShowsItsTitleStartsOnSpaceAndAbortsAfterThreeSeconds()
+    public void ZoneShowsItsTitleStartsOnSpaceAndAbortsAfterThreeSeconds()
     {
         Named<MissionZone>("Transport 1").Spawner = null; // a zone may have no spawner
         var zone = StartMission("Transport 1", new Vector3(0, 0, 26));
@@ -151,7 +151,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_DeliveringThePassengerPaysAndShowsTheNextTier()
+    public void DeliveringThePassengerPaysAndShowsTheNextTier()
     {
         StartMission("Transport 1", new Vector3(0, 0, 26));
         Play("200");
@@ -166,7 +166,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_TourThroughItsCheckpointsPays()
+    public void TourThroughItsCheckpointsPays()
     {
         StartMission("Tour 1", new Vector3(40, 0, 26));
         Play("200");
@@ -185,7 +185,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_CrittersScaredIntoThePenPayTheHerdScore()
+    public void CrittersScaredIntoThePenPayTheHerdScore()
     {
         var zone = StartMission("Herding 1", new Vector3(0, 0, -52));
         Vector3 pen = zone.Spawner.transform.position + new Vector3(0, 0, 14);
@@ -212,7 +212,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_ChaseFollowedToItsLastTargetPaysOnceAndEndsTheGame()
+    public void ChaseFollowedToItsLastTargetPaysOnceAndEndsTheGame()
     {
         chopper.transportTier = 6;
         chopper.CheckpointTier = 4;
@@ -232,7 +232,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_ChaseFailsWhenTheChopperStaysAway()
+    public void ChaseFailsWhenTheChopperStaysAway()
     {
         StartMission("Chase 1", new Vector3(-40, 0, -22));
         Place(new Vector3(-40, 0, 40));
@@ -243,7 +243,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_TheClockTurnsRedThenRunningOutFailsTheMission()
+    public void TheClockTurnsRedThenRunningOutFailsTheMission()
     {
         StartMission("Transport 1", new Vector3(0, 0, 26));
         Play("200", "100 Mouse0");
@@ -259,7 +259,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_TownZoneFillsWithCitizensAndIsToppedUp()
+    public void TownZoneFillsWithCitizensAndIsToppedUp()
     {
         var town = Object.FindObjectOfType<ZoneManager>();
         var rootPoint = new GameObject("Root SpawnPoint").AddComponent<CitizenSpawnPoint>();
@@ -276,7 +276,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_BoatLoopsTheGullCirclesAndTheUICameraKeepsToItsCorners()
+    public void BoatLoopsTheGullCirclesAndTheUICameraKeepsToItsCorners()
     {
         var boat = Object.FindObjectOfType<BoatMover>();
         var gull = Object.FindObjectOfType<AutoRotate>();
