@@ -288,12 +288,12 @@ public class Chopper : MonoBehaviour {
         // from full to stop.
         float acceleration = 1 / secondsToFullSpeed;
 
-        bool spaceHeld = Input.GetMouseButton(0);
+        bool liftHeld = Input.GetMouseButton(0);
         bool inMenu = UIManager.InMenu();
 
-        if (inMenu) spaceHeld = false;
+        if (inMenu) liftHeld = false;
 
-        if (spaceHeld) {
+        if (liftHeld) {
             rotorSpeedCurrentPct = Mathf.Min (1, rotorSpeedCurrentPct + acceleration * Time.fixedDeltaTime);
         } else {
             rotorSpeedCurrentPct = Mathf.Max (0, rotorSpeedCurrentPct - acceleration * 0.5f * Time.fixedDeltaTime);
@@ -307,7 +307,7 @@ public class Chopper : MonoBehaviour {
             minSpeedPct = 0.1f;
         }
 
-        bool enableForces = spaceHeld && rotorSpeedCurrentPct > minSpeedPct;
+        bool enableForces = liftHeld && rotorSpeedCurrentPct > minSpeedPct;
 
         float fwdInput = forceFwd * Input.GetAxisRaw("Vertical");
         float strafeInput = forceStrafe * Input.GetAxisRaw("Horizontal");

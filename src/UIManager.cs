@@ -121,8 +121,7 @@ public class UIManager : MonoBehaviour
     public void SetScore(int score)
     {
         scoreLabel.text = "$" + score.ToString("n0");
-        // Sends OnClick to the label, presumably to trigger an attached tween; no receiver is
-        // required by SendMessage's default? It does require one, so a receiver must exist.
+        // Sends OnClick to the label; SendMessage requires a receiver there.
         scoreLabel.gameObject.SendMessage("OnClick");
     }
 
@@ -234,7 +233,7 @@ public class UIManager : MonoBehaviour
     {
         if (paused)
         {
-            // Order matters only for symmetry; inMenu also freezes camera look while paused.
+            // inMenu also freezes camera look while paused.
             LockCursor(false);
             Time.timeScale = 0.0f;
             AudioListener.volume = 0.0f;
